@@ -382,7 +382,8 @@ namespace UnityEngine
 			}
 			if (value.GetType().IsSerializable && !(value is Delegate))
 			{
-				object copy = Activator.CreateInstance(value.GetType(), true);
+				Type type = value.GetType();
+				object copy = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(value, copy, map);
 				return copy;
 			}
