@@ -30,7 +30,7 @@ public class BaseEnvironment : GameBehaviour
 		InitializeShadow(gameObject);
 	}
 
-	void OnDespawed ()
+	void OnDespawned ()
 	{
 		if (musicAudio != null) musicAudio.Stop();
 		if (ambienceAudio != null) ambienceAudio.Stop();

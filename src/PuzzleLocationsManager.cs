@@ -202,3 +202,17 @@ public class PuzzleLocations : ScriptableObject
 		return _locations[0];
 	}
 }
+
+public class PuzzleLocationsManager : MonoBehaviour
+{
+	public enum Location
+	{
+		Panama,
+		Scotland,
+		Cave,
+		Island,
+		Madagascar
+	}
+
+	public PuzzleLocations locations;
+}

@@ -1,0 +1,11 @@
+public enum Costume
+{
+	Nate,
+	NateU2,
+	NateU3,
+	NateU4,
+	Mime,
+	Mocap,
+	Pirate,
+	Classy
+}

@@ -1,0 +1,9 @@
+public class DialogueState
+{
+	public bool completed;
+
+	public void Complete()
+	{
+		completed = true;
+	}
+}

@@ -1,0 +1,5 @@
+public interface IDestructableEntity
+{
+	void Break();
+	bool IsDestroyed();
+}

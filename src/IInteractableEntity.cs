@@ -1,0 +1,4 @@
+public interface IInteractableEntity
+{
+	void OnTap(bool isPlayerAdjacent);
+}

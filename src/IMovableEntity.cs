@@ -1,0 +1,4 @@
+// Marks an entity the player can grab and move with it
+public interface IMovableEntity
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IShootableEntity
+{
+	void Shot();
+	Vector3 GetHitPoint(Vector3 raycastHit, bool missedShot = false);
+}

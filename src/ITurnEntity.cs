@@ -1,0 +1,4 @@
+public interface ITurnEntity
+{
+	void ExecuteTurn();
+}

@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class IconButton : BaseButton
+{
+	public Image icon;
+}

@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class IconLabelButton : LabelButton
+{
+	public Image icon;
+}

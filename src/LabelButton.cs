@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class LabelButton : BaseButton
+{
+	public Text label;
+}

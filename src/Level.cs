@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class Level
+{
+	public enum ExitReward
+	{
+		Gem,
+		SuperGem,
+		MapPiece,
+		Artifact
+	}
+
+	public int index         { get { return _index; }}
+	public Chapter chapter   { get { return _chapter; }}
+	public World world       { get { return _world; }}
+
+	// The board text, e.g. "Levels/Chapter1_Level15"
+	public string data       { get { return Resources.Load<TextAsset>("Levels/Chapter" + _chapter.index + "_Level" + _index).text; }}
+
+	private int _index;
+	private Chapter _chapter;
+	private World _world;
+
+	public Level(Chapter chapter, int index, World world)
+	{
+		_chapter = chapter;
+		_index = index;
+		_world = world;
+	}
+}

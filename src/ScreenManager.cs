@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ScreenManager : MonoBehaviour
+{
+	public T GetScreen<T>() where T : BaseScreen
+	{
+		return GetComponentInChildren<T>(true);
+	}
+}

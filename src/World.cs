@@ -1,0 +1,8 @@
+public enum World
+{
+	Panama,
+	Scotland,
+	Cave,
+	Island,
+	Madagascar
+}
