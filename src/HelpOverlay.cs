@@ -37,6 +37,8 @@ public class HelpOverlay : BaseOverlay
 
     private void OnBackClick()
     {
+        // As from the legal page, the settings menu slides back in
+        ApplicationManager.instance.ui.mainMenu.AnimateInFromHelp();
         Hide();
     }
 }
