@@ -76,7 +76,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { _values[name] = value; }
 		public float GetFloat(string name) { object v; return _values.TryGetValue(name, out v) ? (float)v : 0f; }
 		public Color GetColor(string name) { object v; return _values.TryGetValue(name, out v) ? (Color)v : Color.clear; }
-		public void Clear() { _values.Clear(); }
 		internal void CopyFrom(MaterialPropertyBlock other) { _values = new Dictionary<string, object>(other._values); }
 	}
 }

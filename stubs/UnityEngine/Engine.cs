@@ -78,7 +78,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += dt;
 			Time.frameCount++;
 
 			// A request answers by the next frame, as a fast network would.
@@ -132,7 +131,7 @@ namespace UnityEngine
 			loadedScene = null;
 			_hold = 0;
 			exceptions.Clear();
-			Time.time = Time.unscaledTime = 0;
+			Time.time = 0;
 			Time.timeScale = 1;
 			Time.frameCount = 0;
 		}

@@ -22,7 +22,7 @@ namespace UnityEngine
 {
 	public static partial class Time
 	{
-		public static float deltaTime, unscaledDeltaTime, time, unscaledTime;
+		public static float deltaTime, unscaledDeltaTime, time;
 		public static float timeScale = 1f;
 		public static int frameCount;
 	}
@@ -42,7 +42,6 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 	}
 
 	public static partial class PlayerPrefs
@@ -67,12 +66,9 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key); return v == null ? defaultValue : int.Parse(v); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
 		public static void DeleteAll() { values.Clear(); Save(); }
 		public static void Save() { File.WriteAllText(filePath, JsonSerializer.Serialize(values)); }
 	}
@@ -180,7 +176,6 @@ namespace UnityEngine
 			_isDone = true;
 		}
 
-		public string url { get { return _url; } }
 		public bool isDone { get { return _isDone; } }
 		public float progress { get { return _isDone ? 1f : 0f; } }
 		public string error { get { return _isDone ? _error : null; } }
