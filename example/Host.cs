@@ -54,9 +54,17 @@ public static class Host
 	{
 		foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
+			Type type = field.FieldType;
+			if (field.GetValue(component) as UnityEngine.Object || !(typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))) continue;
+
+			// A reference to the game's object above is wired to it, not to a new child
+			for (Transform above = component.transform.parent; above != null && type.Assembly == typeof(BaseManager).Assembly; above = above.parent)
+			{
+				if (above.GetComponent(type)) { field.SetValue(component, above.GetComponent(type)); break; }
+			}
 			if (field.GetValue(component) as UnityEngine.Object) continue;
-			if (field.FieldType == typeof(GameObject)) field.SetValue(component, Make(typeof(Transform), component.transform, field.Name, depth + 1).gameObject);
-			else if (typeof(Component).IsAssignableFrom(field.FieldType)) field.SetValue(component, Make(field.FieldType, component.transform, field.Name, depth + 1));
+			if (type == typeof(GameObject)) field.SetValue(component, Make(typeof(Transform), component.transform, field.Name, depth + 1).gameObject);
+			else field.SetValue(component, Make(type, component.transform, field.Name, depth + 1));
 		}
 		return component;
 	}
@@ -182,6 +190,7 @@ public static class Host
 		environment.ambienceEquatorColor = new Color(0.4f, 0.4f, 0.3f);
 		environment.ambienceGroundColor = new Color(0.2f, 0.2f, 0.1f);
 		Fill(environment).shadePoint.localPosition = new Vector3(0, 0.5f, 0);
+		Make<MeshRenderer>(go.transform, "Backdrop").sharedMaterial = _shaded;
 		return Engine.Asset(environment);
 	}
 
@@ -194,6 +203,7 @@ public static class Host
 		{
 			Fill(prefab.AddComponent(component));
 			prefab.AddComponent<BoxCollider>();
+			if (prefab.GetComponent<BaseTrigger>()) prefab.GetComponent<BaseTrigger>().animator.SetActive(false);
 		}
 
 		// A wall's state picks one of seven shapes

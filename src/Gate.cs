@@ -30,6 +30,8 @@ public class Gate : BaseMachine
 	{
 		Vector3 position = new Vector3(0, _data.isActive ? -DEPTH : 0, 0);
 
+		// A move still running would carry the bars past an instant change
+		_assetModel.DOKill();
 		if (instant) _assetModel.localPosition = position;
 		else _assetModel.DOLocalMove(position, 0.3f).SetEase(Ease.OutQuad);
 	}

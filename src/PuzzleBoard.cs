@@ -28,6 +28,12 @@ public class PuzzleBoard
 		_entities = entities;
 	}
 
+	// The player keeps it where it stands as it moves
+	public void SetPlayerCoordinate(PuzzleCoordinate coordinate)
+	{
+		_playerCoordinate = coordinate;
+	}
+
 	public PuzzleBoard Copy(PuzzleCoordinate playerCoordinate)
 	{
 		return new PuzzleBoard(_boardWidth, _boardHeight, playerCoordinate, _tiles.ConvertAll(t => t.Copy()), _entities.ConvertAll(e => e.Copy()));

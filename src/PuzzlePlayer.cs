@@ -77,6 +77,7 @@ public class PuzzlePlayer : MonoBehaviour
 		}
 
 		_coordinate = tile.data.coordinate;
+		LevelManager.currentLevelData.board.SetPlayerCoordinate(_coordinate);
 		transform.DOMove(tile.transform.position, MOVE_DURATION);
 
 		if (_carryableEntity != null) _carryableEntity.MoveTo(tile.transform.position + Vector3.up * CARRY_HEIGHT);
