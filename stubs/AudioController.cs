@@ -52,8 +52,10 @@ public class AudioObject
 	public string audioID;
 	public float volume;
 
-	// Nothing is heard
-	public void FadeIn(float seconds) {}
+	public void FadeIn(float seconds)
+	{
+		Debug.Log("Audio: fade in " + audioID + " over " + seconds + " s");
+	}
 
 	public void Stop()
 	{

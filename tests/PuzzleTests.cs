@@ -67,6 +67,7 @@ public class PuzzleTests : GameTest
 		Played(e.ambienceAudio);
 
 		Material shaded = e.GetComponentInChildren<MeshRenderer>().sharedMaterial, other = new Material(Shader.Find("Other"));
+		Assert.Equal(e.shadePoint.position.y, shaded.GetFloat("_WorldRoot"));
 		Engine.Build(() => { var r = new GameObject().AddComponent<MeshRenderer>(); r.sharedMaterial = other; r.transform.SetParent(e.transform); });
 		e.InitializeShadow(e.gameObject);
 		Assert.Equal((e.shadePoint.position.y, 0f), (shaded.GetFloat("_WorldRoot"), other.GetFloat("_WorldRoot")));
@@ -84,6 +85,7 @@ public class PuzzleTests : GameTest
 		var anim = intro.GetComponentInChildren<Animator>();
 		Assert.False(On(Scene.Find("Medium(Clone)/Silhouettes")));
 		Played(intro.introMusic);
+		Assert.Contains("Audio: fade in " + Env.musicAudio.audioID + " over 8 s", log);
 		Assert.Empty(anim.triggers);
 		Engine.Run(.7f);
 		Assert.Equal(new[] { "Play" }, anim.triggers);
