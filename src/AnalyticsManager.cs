@@ -1,3 +1,4 @@
+// A plain stand-in for the analytics service: the events are printed.
 using UnityEngine;
 
 public class AnalyticsManager
