@@ -45,6 +45,16 @@ public class BaseScreen : MonoBehaviour
 		else Hide();
 	}
 
+	// Turns the clicks of the screen's buttons on or off
+	protected void SetButtonsClick(bool enabled)
+	{
+		foreach (BaseButton button in GetComponentsInChildren<BaseButton>(true))
+		{
+			if (enabled) button.EnableClick();
+			else button.DisableClick();
+		}
+	}
+
 	protected virtual void OnInitialize() {}
 	protected virtual void OnShow() {}
 	protected virtual void OnHide() {}

@@ -2,17 +2,11 @@ public class ChapterSelect : BaseScreen
 {
 	public void EnableScreenInput()
 	{
-		foreach (BaseButton button in GetComponentsInChildren<BaseButton>(true))
-		{
-			button.EnableClick();
-		}
+		SetButtonsClick(true);
 	}
 
 	public void DisableScreenInput()
 	{
-		foreach (BaseButton button in GetComponentsInChildren<BaseButton>(true))
-		{
-			button.DisableClick();
-		}
+		SetButtonsClick(false);
 	}
 }

@@ -2,17 +2,11 @@ public class Footer : BaseScreen
 {
 	public void Enable()
 	{
-		foreach (BaseButton button in GetComponentsInChildren<BaseButton>(true))
-		{
-			button.EnableClick();
-		}
+		SetButtonsClick(true);
 	}
 
 	public void Disable()
 	{
-		foreach (BaseButton button in GetComponentsInChildren<BaseButton>(true))
-		{
-			button.DisableClick();
-		}
+		SetButtonsClick(false);
 	}
 }
