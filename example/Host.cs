@@ -12,13 +12,14 @@ public static class Host
 	static readonly World[] WORLDS = { World.Scotland, World.Cave, World.Island, World.Madagascar };
 	static Material _shaded;
 
-	// Usage: Example [Main|Puzzle] [seconds]
+	// Usage: Example [Main|Puzzle] [seconds] [up|down|left|right|release|tap:X,Y ...]
 	public static void Main(string[] args)
 	{
 		string scene = args.Length > 0 ? args[0] : "Main";
 		float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 10f;
 		Start(scene);
 		Engine.Run(seconds);
+		for (int i = 2; i < args.Length; i++) Play(args[i]);
 		if (PuzzleManager.instance) LevelManager.currentLevelData.board.DebugBoard();
 		Debug.Log("Ran " + Time.frameCount + " frames (" + seconds + " s); the scene is " + Application.loadedLevelName);
 	}
@@ -31,6 +32,20 @@ public static class Host
 		Engine.RegisterScene("Puzzle", BuildPuzzle);
 		Engine.Build(RegisterPrefabs);
 		Engine.LoadScene(scene);
+	}
+
+	// One input as a player gives it: an arrow key, the let-go key, or a click on a tile; then half a second, and the board
+	public static void Play(string input)
+	{
+		Debug.Log("Input: " + input);
+		if (input.StartsWith("tap:"))
+		{
+			string[] xy = input.Substring(4).Split(',');
+			Engine.Click(PuzzleTilesManager.instance.GetPositionFromCoordinate(new PuzzleCoordinate(int.Parse(xy[0]), int.Parse(xy[1]))));
+		}
+		else Engine.PressKey(input == "release" ? KeyCode.Space : Enum.Parse<KeyCode>(input + "Arrow", true));
+		Engine.Run(.5f);
+		LevelManager.currentLevelData.board.DebugBoard();
 	}
 
 	// A child object holding the component, its own component fields wired the same way, as a scene would wire them
@@ -198,6 +213,7 @@ public static class Host
 	{
 		GameObject prefab = new GameObject(type.ToString());
 		Type component = GameType(type.ToString());
+		if (type == PuzzleTileType.Exit) Treasures(prefab);
 		if (type <= PuzzleTileType.Exit) prefab.AddComponent<PuzzleTile>();
 		else
 		{
@@ -227,10 +243,23 @@ public static class Host
 		if (type == PuzzleTileType.Wall) for (int i = 0; i < 4; i++) Make<Transform>(model.transform, "Slab" + i);
 		if (type == PuzzleTileType.Stone) Make<Transform>(model.transform, "Handle");
 		if (type == PuzzleTileType.Toggle) Make<Transform>(model.transform, "Disk");
+		if (type == PuzzleTileType.MovableBlocker) Make<MovableBlockerRing>(model.transform, "Ring");
 		AssetModelDefinition definition = model.AddComponent<AssetModelDefinition>();
 		definition.baseMeshes = definition.goldMeshes = definition.glowMeshes = new Renderer[] { mesh };
 		definition.extraMeshes = new Renderer[] { extra };
 		definition.symbols = new AssetModelDefinition.Symbol[0];
 		return Engine.Asset(model.transform);
+	}
+
+	// The exit's treasures: one bind a type
+	static void Treasures(GameObject exit)
+	{
+		Type entry = typeof(ExitTreasures).GetNestedType("ExitTreasure", BindingFlags.NonPublic);
+		Array treasures = Array.CreateInstance(entry, Enum.GetValues<ExitTreasures.TreasureType>().Length);
+		foreach (ExitTreasures.TreasureType type in Enum.GetValues<ExitTreasures.TreasureType>())
+		{
+			treasures.SetValue(Set(Set(Activator.CreateInstance(entry), "bind", Make<Transform>(exit.transform, type.ToString()).gameObject), "type", type), (int)type);
+		}
+		Set(exit.AddComponent<ExitTreasures>(), "treasures", treasures);
 	}
 }

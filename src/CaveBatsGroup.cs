@@ -14,6 +14,7 @@ public class CaveBatsGroup : MonoBehaviour
 
 	private int last = -1;
 	private CaveBats current;
+	private Tween firstFlight;
 
 	void Awake ()
 	{
@@ -22,7 +23,7 @@ public class CaveBatsGroup : MonoBehaviour
 
 		// The first flight waits a random whole number of seconds from 10 up to, but not
 		// including, 30 by default. Nothing here schedules the next one.
-		DOVirtual.DelayedCall(Random.RandomRange(initialMinimumDelay, initialMaximumDelay), NextBats);
+		firstFlight = DOVirtual.DelayedCall(Random.RandomRange(initialMinimumDelay, initialMaximumDelay), NextBats);
 	}
 	
 	void SetUp ()
@@ -83,6 +84,7 @@ public class CaveBatsGroup : MonoBehaviour
 	
 	public void StopEmit ()
 	{
+		firstFlight.Kill();
 		HideAll();
 		MuteAll();
 	}

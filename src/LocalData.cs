@@ -36,13 +36,13 @@ public class LocalData
 		return cutscene;
 	}
 
-	// Lines: chapter|level|world|cutscene (1 when the level opens with one)
+	// Lines: chapter|level|world|cutscene (1 when the level opens with one)|exit treasure
 	private static void LoadChapters()
 	{
 		_chapters = new List<Chapter>();
 		_cutscenes = new Dictionary<Level, LevelCutscene>();
 
-		foreach (string[] fields in ReadLines(CHAPTERS_PATH, 4))
+		foreach (string[] fields in ReadLines(CHAPTERS_PATH, 5))
 		{
 			int chapterIndex = int.Parse(fields[0]);
 
@@ -51,7 +51,7 @@ public class LocalData
 				_chapters.Add(new Chapter(_chapters.Count));
 			}
 
-			Level level = new Level(_chapters[chapterIndex], int.Parse(fields[1]), Enum.Parse<World>(fields[2]));
+			Level level = new Level(_chapters[chapterIndex], int.Parse(fields[1]), Enum.Parse<World>(fields[2]), Enum.Parse<ExitTreasures.TreasureType>(fields[4]));
 			_chapters[chapterIndex].AddLevel(level);
 
 			if (fields[3] == "1") _cutscenes[level] = new LevelCutscene(level);

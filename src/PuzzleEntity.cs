@@ -38,6 +38,16 @@ public class PuzzleEntity : MonoBehaviour
 		transform.DOMove(position, MOVE_DURATION);
 	}
 
+	// A tap on a piece that answers taps; adjacent is one step up, down, left or right of the player
+	void OnMouseDown()
+	{
+		IInteractableEntity interactable = this as IInteractableEntity;
+		if (interactable == null) return;
+
+		PuzzleCoordinate offset = _assignedTile ? _assignedTile.data.coordinate.Subtract(PuzzleEntitiesManager.instance.player.coordinate) : null;
+		interactable.OnTap(offset != null && Mathf.Abs(offset.x) + Mathf.Abs(offset.y) == 1);
+	}
+
 	public virtual void Reset(PuzzleEntityData entityData)
 	{
 		_data.SetActive(entityData.isActive);

@@ -15,9 +15,17 @@ public class PuzzleManager : BaseManager
 
 	public void EndLevel()
 	{
+		Debug.Log("Level end: " + LevelManager.currentLevel.index);
 		_environment.LevelEnd(false);
 		gameObject.BroadcastMessage("OnLevelEnd");
 		DialogueManager.instance.EndLevel(LevelManager.currentLevel);
+	}
+
+	// Leaving the scene: the environment goes back to its pool, which stops its music and ambience
+	public override void UnloadAssets()
+	{
+		base.UnloadAssets();
+		_pool.Despawn(_environment.transform);
 	}
 
 	protected override void SetProperties()

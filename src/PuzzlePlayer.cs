@@ -5,6 +5,9 @@ public class PuzzlePlayer : MonoBehaviour
 {
 	private const float MOVE_DURATION = 0.15f;
 	private const float CARRY_HEIGHT = 2f;
+	// The hand that a held block's ring turns to, and how far it turns each frame
+	private const float HAND_HEIGHT = 1.5f;
+	private const float RING_EASE = 0.2f;
 
 	public PuzzleCoordinate coordinate { get { return _coordinate; }}
 	// The grabbed block, which moves with the player
@@ -20,6 +23,23 @@ public class PuzzlePlayer : MonoBehaviour
 		transform.position = PuzzleTilesManager.instance.GetPositionFromCoordinate(coordinate);
 	}
 
+	// The arrow keys step (up is toward row 0); the let-go key releases the held block, or puts the stone down
+	void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.UpArrow)) Move(new PuzzleCoordinate(0, -1));
+		if (Input.GetKeyDown(KeyCode.DownArrow)) Move(new PuzzleCoordinate(0, 1));
+		if (Input.GetKeyDown(KeyCode.LeftArrow)) Move(new PuzzleCoordinate(-1, 0));
+		if (Input.GetKeyDown(KeyCode.RightArrow)) Move(new PuzzleCoordinate(1, 0));
+
+		if (Input.GetKeyDown(KeyCode.Space))
+		{
+			if (_movableEntity) (_movableEntity as MovableBlocker).OnRelease();
+			else Release();
+		}
+
+		if (_movableEntity) _movableEntity.GetComponentInChildren<MovableBlockerRing>().OrientToHand(transform.position + Vector3.up * HAND_HEIGHT, RING_EASE);
+	}
+
 	public void Grab(PuzzleEntity entity)
 	{
 		_movableEntity = entity;
@@ -28,6 +48,7 @@ public class PuzzlePlayer : MonoBehaviour
 	// Lets the block go and puts what is carried down on the player's tile
 	public void Release()
 	{
+		if (_movableEntity) _movableEntity.GetComponentInChildren<MovableBlockerRing>().Release();
 		_movableEntity = null;
 
 		if (_carryableEntity != null)

@@ -34,6 +34,7 @@ public class PuzzleTilesManager : MonoBehaviour
 
 			PuzzleTile puzzleTile = tile.GetComponent<PuzzleTile>();
 			puzzleTile.Initialize(data);
+			if (data.type == PuzzleTileType.Exit) tile.GetComponent<ExitTreasures>().SetTreasure(LevelManager.currentLevel.exitTreasure);
 			_tiles[data.coordinate.x, data.coordinate.y] = puzzleTile;
 		}
 	}

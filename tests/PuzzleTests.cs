@@ -71,7 +71,7 @@ public class PuzzleTests : GameTest
 		Engine.Build(() => { var r = new GameObject().AddComponent<MeshRenderer>(); r.sharedMaterial = other; r.transform.SetParent(e.transform); });
 		e.InitializeShadow(e.gameObject);
 		Assert.Equal((e.shadePoint.position.y, 0f), (shaded.GetFloat("_WorldRoot"), other.GetFloat("_WorldRoot")));
-		PuzzleManager.instance.pool.Despawn(e.transform);
+		ApplicationManager.instance.LoadScene(ApplicationGlobals.SceneType.Main);
 		Assert.False(Playing(e.musicAudio) || Playing(e.ambienceAudio));
 	}
 
@@ -109,19 +109,26 @@ public class PuzzleTests : GameTest
 	public void CaveBatsFlyOneAtATimeUntilTheLevelEnds()
 	{
 		StartGame("Puzzle");
-		float start = Time.time;
-		LevelManager.SetCurrentLevel(LocalData.Chapters[0].GetLevel(1));
-		Reload();
-		CaveBats[] bats = Scene.GetComponentInChildren<CaveBatsGroup>().batEmitters;
-		Func<CaveBats> flying = () => bats.SingleOrDefault(b => On(b) && b.particles.isPlaying);
-		for (int i = 0; i < 1000 && !flying(); i++) Engine.Step();
-		Assert.InRange(Time.time - start, 10f, 30f);
-		CaveBats first = flying();
-		Engine.Run(9f);
-		Assert.NotEqual(first, flying() ?? first);
-		Go("ULUUUUR");
-		Engine.Run(30f);
-		Assert.All(bats, b => Assert.False(On(b) || b.particles.isPlaying || Playing(b.sound)));
+		// The level ends before the first flight, then after it
+		foreach (bool early in new[] { true, false })
+		{
+			float start = Time.time;
+			LevelManager.SetCurrentLevel(LocalData.Chapters[0].GetLevel(1));
+			Reload();
+			CaveBats[] bats = Scene.GetComponentInChildren<CaveBatsGroup>().batEmitters;
+			Func<CaveBats> flying = () => bats.SingleOrDefault(b => On(b) && b.particles.isPlaying);
+			for (int i = 0; i < 1000 && !early && !flying(); i++) Engine.Step();
+			if (!early)
+			{
+				Assert.InRange(Time.time - start, 10f, 30f);
+				CaveBats first = flying();
+				Engine.Run(9f);
+				Assert.NotEqual(first, flying() ?? first);
+			}
+			Go("ULUUUUR");
+			Engine.Run(30f);
+			Assert.All(bats, b => Assert.False(On(b) || b.particles.isPlaying || Playing(b.sound)));
+		}
 	}
 
 	[Fact]
@@ -130,7 +137,7 @@ public class PuzzleTests : GameTest
 		StartGame("Puzzle");
 		try
 		{
-			foreach (var (level, model, shadows, emission, rate) in new[] { (new Level(LocalData.Chapters[1], 15, World.Scotland), "Nexus SM-G", LightShadows.None, false, 4f), (LevelManager.currentLevel, "HTC One", LightShadows.Soft, true, 10f) })
+			foreach (var (level, model, shadows, emission, rate) in new[] { (new Level(LocalData.Chapters[1], 15, World.Scotland, default), "Nexus SM-G", LightShadows.None, false, 4f), (LevelManager.currentLevel, "HTC One", LightShadows.Soft, true, 10f) })
 			{
 				SystemInfo.deviceModel = model;
 				LevelManager.SetCurrentLevel(level);
@@ -148,6 +155,7 @@ public class PuzzleTests : GameTest
 		StartGame("Puzzle");
 		MovableBlocker block = Get<MovableBlocker>(1, 4);
 		Renderer extra = Model(block).extraMeshes[0];
+		Transform ring = block.GetComponentInChildren<MovableBlockerRing>().transform;
 		Assert.True(On(extra));
 		Go("UU");
 		block.OnTap(false);
@@ -161,10 +169,31 @@ public class PuzzleTests : GameTest
 			shades += block.data.state + "" + (int)(Shade(extra).Item3.g * 10) + " ";
 		}
 		Assert.Equal("26 33 40 19 ", shades);
-		block.OnRelease();
+		Engine.Run(1f);
+		Eq((P.transform.position + Vector3.up * 1.5f - ring.position).normalized, ring.rotation * Vector3.down);
+		Host.Play("release");
 		Go("R");
+		Engine.Run(.6f);
+		Assert.Equal(Quaternion.identity, ring.localRotation);
 		Assert.Equal(1, block.data.state);
 		Eq(At(1, 4), block.transform.position);
+	}
+
+	[Fact]
+	public void DevLevelIsPlayedToItsExitByKeysAndTaps()
+	{
+		StartGame("Puzzle");
+		Stone stone = Get<Stone>(0, 5);
+		Action<string> play = inputs => Array.ForEach(inputs.Split(), Host.Play);
+		play("up tap:0,5");
+		Assert.Equal(T(0, 5), stone.assignedTile);
+		play("left tap:0,5");
+		Assert.Null(stone.assignedTile);
+		play("right right release");
+		Assert.True(stone.assignedTile == T(3, 5) && Get<Gate>(2, 1).data.isActive);
+		play("up up up left up up");
+		Assert.Equal(C(2, 0), P.coordinate);
+		Assert.Contains("Level end: 15", log);
 	}
 
 	[Fact]
@@ -406,6 +435,8 @@ public class PuzzleTests : GameTest
 	[Fact]
 	public void ExitShowsOnlyTheChosenTreasure()
 	{
+		StartGame("Puzzle");
+		Assert.Equal("MapPiece", T(2, 0).GetComponent<ExitTreasures>().bind.name);
 		Type entry = typeof(ExitTreasures).GetNestedType("ExitTreasure", (BindingFlags)32);
 		ExitTreasures treasures = null;
 		var binds = new GameObject[3];

@@ -278,7 +278,7 @@ public class ServiceTests : GameTest
 	{
 		StartGame("Main");
 		DialogueItem sully = ui.dialogue.sullyItem;
-		Level level = LevelManager.currentLevel, unscripted = new Level(LocalData.Chapters[1], 99, World.Cave);
+		Level level = LevelManager.currentLevel, unscripted = new Level(LocalData.Chapters[1], 99, World.Cave, default);
 		dm.EndLevel(LocalData.Chapters[0].GetLevel(1));
 		Assert.Equal("Not bad for a first try.", sully.label.text);
 		dm.PlayGameplay("Start_0", 1f);

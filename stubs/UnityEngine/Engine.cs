@@ -66,6 +66,22 @@ namespace UnityEngine
 
 		internal static void RequestLoad(string name) { _pendingScene = name; }
 
+		// A key the host presses is down in the next frame only
+		public static void PressKey(KeyCode key) { Input._pressed.Add(key); }
+
+		// A click at a world point reaches the active objects whose box holds it in x and z
+		public static void Click(Vector3 point)
+		{
+			foreach (GameObject root in _roots.ToArray())
+			{
+				foreach (BoxCollider box in root.GetComponentsInChildren<BoxCollider>())
+				{
+					Vector3 d = point - box.transform.position - box.center;
+					if (Math.Abs(d.x) <= box.size.x / 2 && Math.Abs(d.z) <= box.size.z / 2) box.SendMessage("OnMouseDown");
+				}
+			}
+		}
+
 		public static void Run(float seconds, float dt = 1f / 30f)
 		{
 			int frames = (int)Math.Round(seconds / dt);
@@ -79,6 +95,8 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
+			Input._down = Input._pressed;
+			Input._pressed = new List<KeyCode>();
 
 			// A request answers by the next frame, as a fast network would.
 			Task[] requests = _requests.ToArray();
@@ -131,6 +149,7 @@ namespace UnityEngine
 			loadedScene = null;
 			_hold = 0;
 			exceptions.Clear();
+			Input._pressed.Clear();
 			Time.time = 0;
 			Time.timeScale = 1;
 			Time.frameCount = 0;

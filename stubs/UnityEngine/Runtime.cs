@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's services: Time, Random, Debug, PlayerPrefs, SystemInfo, RenderSettings, Resources, Application, WWW.
+// Stand-in for the Unity engine's services: Time, Input, Random, Debug, PlayerPrefs, SystemInfo, RenderSettings, Resources, Application, WWW.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +25,14 @@ namespace UnityEngine
 		public static float deltaTime, unscaledDeltaTime, time;
 		public static float timeScale = 1f;
 		public static int frameCount;
+	}
+
+	public enum KeyCode { Space, UpArrow, DownArrow, RightArrow, LeftArrow }
+
+	public static partial class Input
+	{
+		internal static List<KeyCode> _pressed = new List<KeyCode>(), _down = new List<KeyCode>();
+		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 	}
 
 	public static partial class Random
