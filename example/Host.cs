@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Reflection;
 using PathologicalGames;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Host
 {
@@ -109,6 +110,8 @@ public static class Host
 		ApplicationUI ui = Make<ApplicationUI>(root.transform, "UI");
 		Make<ApplicationOverlay>(ui.screenManager.transform);
 		Make<LabelButton>(ui.footer.transform, "Play");
+		Make<Button>(ui.credits.transform, "Back").onClick.AddListener(() => { ui.credits.Hide(); ui.mainMenu.AnimateInFromHelp(); });
+		Make<Button>(ui.faq.transform, "Back").onClick.AddListener(ui.faq.Hide);
 		foreach (BaseScreen screen in ui.GetComponentsInChildren<BaseScreen>(true)) screen.gameObject.SetActive(false);
 	}
 

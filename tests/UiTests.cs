@@ -93,6 +93,11 @@ public class UiTests : GameTest
 			Engine.Run(0.5f);
 			Assert.Equal(Vector2.zero, ((RectTransform)menu.transform).anchoredPosition);
 		}
+		Click(menu.creditsButton);
+		Engine.Run(0.5f);
+		ui.credits.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+		Engine.Run(0.5f);
+		Assert.Equal((false, Vector2.zero), (ui.credits.gameObject.activeSelf, ((RectTransform)menu.transform).anchoredPosition));
 		// Help and close stay clickable while the others are off
 		Click(menu.legalButton);
 		Click(menu.helpButton);
@@ -141,6 +146,8 @@ public class UiTests : GameTest
 		HelpOverlay help = ui.puzzleHelp;
 		Click(help.faqButton);
 		Assert.True(ui.faq.gameObject.activeSelf);
+		ui.faq.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.True(!ui.faq.gameObject.activeSelf && help.gameObject.activeSelf);
 		Click(help.backButton);
 		Assert.False(help.gameObject.activeSelf);
 		Engine.Run(0.5f);
