@@ -60,7 +60,8 @@ public class AssetModelDefinition : MonoBehaviour
 			glowHighlight.Color = color;
 			
 			// Yoyo loops forever between the current brightness and glowAmount. The tweener is
-			// kept so StopGlow or Unload can kill it.
+			// kept so StopGlow, Unload or the next StartGlow can kill it.
+			if (glowTweener != null) glowTweener.Kill();
 			glowTweener = DOTween.To(() => glowHighlight.Brightness, t => glowHighlight.Brightness = t, glowAmount, duration)
 				.SetLoops(-1, LoopType.Yoyo)
 				.SetEase(Ease.InOutQuad)

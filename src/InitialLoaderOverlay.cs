@@ -28,9 +28,6 @@ public class InitialLoaderOverlay : BaseOverlay
     {
         image.OnImageLoaded -= OnImageLoaded;
         image.UnloadImage();
-        // The image reference is dropped on hide, so this overlay's later OnShow calls on it
-        // depend on it being reassigned.
-        image = null;
         titleLabel.text = string.Empty;
     }
 

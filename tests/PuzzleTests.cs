@@ -373,6 +373,7 @@ public class PuzzleTests : GameTest
 		Engine.Run(1.1f);
 		Assert.Equal((0f, .2f, white), Shade(mesh));
 		model.StartGlow(1f, red, .5f);
+		model.StartGlow(1f, red, .5f);
 		Engine.Run(.5f);
 		Assert.Equal((1f, 0f, red), Shade(mesh));
 		Engine.Run(.5f);

@@ -313,5 +313,7 @@ public class UiTests : GameTest
 		Assert.Equal(1f, image.color.a);
 		Assert.False(initial.gameObject.activeSelf);
 		Assert.Equal(string.Empty, initial.titleLabel.text);
+		initial.SetMessage();
+		Assert.Matches("^loading-start-0[1-4]$", image.sprite.name);
 	}
 }
