@@ -58,7 +58,7 @@ public class BaseScene : GameBehaviour
 		if (SystemInfo.deviceModel.Contains("Nexus") || SystemInfo.deviceModel.Contains("SGP"))
 		{
 			_asset.GetComponentInChildren<Light>().shadows = LightShadows.None;
-			if (LevelManager.currentLevel.world == World.Panama || LevelManager.currentLevel.world == World.Scotland)
+			if (worldName == World.Panama || worldName == World.Scotland)
 			{
 				_asset.GetComponentInChildren<ParticleSystem>().enableEmission = false;
 			}
@@ -66,7 +66,7 @@ public class BaseScene : GameBehaviour
 		
 		if (SystemInfo.deviceModel.Contains("SM-G") || SystemInfo.deviceModel.Contains("HTC"))
 		{
-			if (LevelManager.currentLevel.world == World.Panama || LevelManager.currentLevel.world == World.Scotland)
+			if (worldName == World.Panama || worldName == World.Scotland)
 			{
 				// On these devices, particle emission is cut to 40% in Panama and Scotland.
 				_asset.GetComponentInChildren<ParticleSystem>().emissionRate *= .4f;

@@ -213,6 +213,7 @@ public class Spotlight : BaseMachine, ITurnEntity
 		projector.gameObject.SetActive(true);
 		spotlightEffect.gameObject.SetActive(true);
 
+		spotlightEffect.DOKill();
 		spotlightEffect.localPosition = new Vector3(0, 0, 30);
 		spotlightEffect.DOLocalMove(Vector3.zero, 0.5f).SetEase(Ease.OutQuad);
 	}
