@@ -42,7 +42,7 @@ public class CaveBatsGroup : MonoBehaviour
 			current.gameObject.SetActive(false);
 		}
 		
-		int index = pos();
+		int index = GetNextIndex();
 		last = index;
 		
 		current = batEmitters[index];
@@ -51,7 +51,7 @@ public class CaveBatsGroup : MonoBehaviour
 		current.Emit();
 	}
 	
-	private int pos ()
+	private int GetNextIndex ()
 	{
 		// Rerolls on a repeat. With a single emitter it is allowed to repeat. An empty array fails
 		// at the index.
@@ -59,7 +59,7 @@ public class CaveBatsGroup : MonoBehaviour
 		
 		if (index == last && batEmitters.Length > 1)
 		{
-			return pos();
+			return GetNextIndex();
 		}
 		
 		return index;

@@ -18,11 +18,11 @@ public class SullyIntroSequence : MonoBehaviour
     {
     }
 
-    public void PlayRadio(int r)
+    public void PlayRadio(int squawk)
     {
         // 0 plays the first squawk at once. Any other value plays the second one after 2.5
         // seconds.
-        if (r == 0)
+        if (squawk == 0)
         {
             radioSquawk1.Play();
         }
