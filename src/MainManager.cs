@@ -94,8 +94,7 @@ public class MainManager : BaseManager
 		
 		foreach (var item in list)
 		{
-			NewsData d = new NewsData(item);
-			result.Add(d);
+			result.Add(new NewsData(item));
 		}
 		
 		if (OnNewsLoaded != null)

@@ -82,7 +82,7 @@ public class SpotlightManager : MonoBehaviour {
 			for (int j = -boardHeight; j < boardHeight + boardHeight; j++) {
 				// Negative j is used so rows advance along -Z, each 2.25 units apart, then padding
 				// is subtracted; for example (1,2) with zero padding gives (2.25, 0, -4.5).
-				var vector =(new Vector3(i * tileSpacing, 0, -j * tileSpacing)) - padding;
+				var vector = new Vector3(i * tileSpacing, 0, -j * tileSpacing) - padding;
 				var coord = new PuzzleCoordinate(i, j);
 				// Add throws on a repeated coordinate, so this may run only once per instance.
 				_boardCoordinates.Add (coord, vector); 

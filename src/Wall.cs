@@ -33,7 +33,7 @@ public class Wall : PuzzleEntity, IDestructableEntity
         int mainSlabIndex = Random.Range(0, 4);
         for (int i = 0; i < 4; i++)
         {
-            _assetModel.FindDeepChild("Slab" + i).gameObject.SetActive((i == mainSlabIndex) ? true : false);
+            _assetModel.FindDeepChild("Slab" + i).gameObject.SetActive(i == mainSlabIndex);
         }
 	}
 
