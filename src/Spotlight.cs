@@ -159,7 +159,7 @@ public class Spotlight : BaseMachine, ITurnEntity
 
 						CheckNextTile();
 
-						transform.DOMove(PuzzleTilesManager.instance.GetPositionFromCoordinate(_coordinate), 0.15f).SetEase(Ease.OutCubic)
+						transform.DOMove(PuzzleTilesManager.instance.GetPositionFromCoordinate(_coordinate), MOVE_DURATION).SetEase(Ease.OutCubic)
 						.OnComplete(OnMoveComplete);
 
 						SpotlightManager.instance.SetShadowRecieverActive(new Vector2(_currentTile.data.coordinate.x, _currentTile.data.coordinate.y), true);
@@ -178,7 +178,7 @@ public class Spotlight : BaseMachine, ITurnEntity
 						SpotlightManager.instance.SetShadowRecieverActive(new Vector2(_currentTile.data.coordinate.x, _currentTile.data.coordinate.y), true);
 					}
 
-					transform.DOMove(SpotlightManager.instance.GetPositionFromCoordinate(_coordinate), 0.15f).SetEase(Ease.OutCubic)
+					transform.DOMove(SpotlightManager.instance.GetPositionFromCoordinate(_coordinate), MOVE_DURATION).SetEase(Ease.OutCubic)
 					.OnComplete(OnMoveComplete);
 				}
 			}
