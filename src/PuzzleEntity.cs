@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class PuzzleEntity : MonoBehaviour
 {
-	protected const float MOVE_DURATION = 0.15f;
+	public const float MOVE_DURATION = 0.15f;
 
 	public PuzzleEntityData data { get { return _data; }}
 	public PuzzleTile assignedTile { get { return _assignedTile; }}

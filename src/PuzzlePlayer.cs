@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class PuzzlePlayer : MonoBehaviour
 {
-	private const float MOVE_DURATION = 0.15f;
 	private const float CARRY_HEIGHT = 2f;
 	// The hand that a held block's ring turns to, and how far it turns each frame
 	private const float HAND_HEIGHT = 1.5f;
@@ -99,7 +98,7 @@ public class PuzzlePlayer : MonoBehaviour
 
 		_coordinate = tile.data.coordinate;
 		LevelManager.currentLevelData.board.SetPlayerCoordinate(_coordinate);
-		transform.DOMove(tile.transform.position, MOVE_DURATION);
+		transform.DOMove(tile.transform.position, PuzzleEntity.MOVE_DURATION);
 
 		if (_carryableEntity != null) _carryableEntity.MoveTo(tile.transform.position + Vector3.up * CARRY_HEIGHT);
 
